@@ -1,0 +1,6 @@
+namespace Celeste.Mod.gallery;
+
+/// <summary>
+/// Empty holder so Everest has a save-data type to register.
+/// </summary>
+public class galleryModuleSaveData : EverestModuleSaveData { }
