@@ -100,6 +100,8 @@ namespace IL.Celeste {
         }
 
         private static void Apply() {
+            Patched = null;
+            if (manipulators.Count == 0) return;
             Type type = typeof(global::Celeste.OuiChapterPanel);
             using ModuleDefinition module = ModuleDefinition.ReadModule(type.Assembly.Location);
             ILContext il = new(module.GetType(type.FullName).Methods.First(m => m.Name == "orig_Render"));
@@ -113,7 +115,7 @@ namespace IL.Celeste {
                     gen.Emit(op, il.Delegates.GetValueOrDefault(method) ?? (MethodInfo)type.Module.ResolveMethod(method.MetadataToken.ToInt32()));
                 else gen.Emit(op);
             }
-            Patched = manipulators.Count == 0 ? null : render.CreateDelegate<Action<global::Celeste.OuiChapterPanel>>();
+            Patched = render.CreateDelegate<Action<global::Celeste.OuiChapterPanel>>();
         }
     }
 }
