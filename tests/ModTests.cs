@@ -21,6 +21,8 @@ public class ModTests {
     public void CardIsSwappedForACompletedListedMapUntilUnload() {
         Assert.Equal(new[] { "areaselect/TheGallery/city", "areaselect/TheGallery/city_top" },
             Run("Celeste/1-ForsakenCity", "BSide", "true"));
+        // The render closed what it read: the file can be opened with no sharing.
+        File.Open(Everest.Content.Root + "/Graphics/TheGallery/tart/MapSignatures.xml", FileMode.Open, FileAccess.Read, FileShare.None).Dispose();
         Assert.Equal(Vanilla, Run("Celeste/1-ForsakenCity", "Normal", "false"));
         Assert.Equal(Vanilla, Run("Celeste/2-OldSite", "Normal", "true"));
 

@@ -17,10 +17,10 @@ namespace gallery
 		private void Page_Load(object sender, System.EventArgs e)
 		{
 			path = AppDomain.CurrentDomain.SetupInformation.ApplicationBase;
-			string img= Request["img"];
+			string img= Request["img"] ?? "";
 			// Keeps only the text after the last "/", so "a/b/c.jpg" becomes "c.jpg". With no "/",
-			// LastIndexOf gives -1 and the whole string is kept. A missing "img" parameter makes
-			// img null and this line throws.
+			// LastIndexOf gives -1 and the whole string is kept. A missing "img" parameter counts
+			// as an empty name.
 			img=img.Substring(img.LastIndexOf("/") + 1,img.Length - (img.LastIndexOf("/")) - 1);
 		
 			string sPath = path + "popup_desc.xml";

@@ -80,7 +80,7 @@ namespace Celeste.Mod {
             public static ModAsset Get(string path) =>
                 Directory.EnumerateFiles(Root, "*", SearchOption.AllDirectories)
                     .Where(f => Path.ChangeExtension(Path.GetRelativePath(Root, f), null).Replace('\\', '/') == path)
-                    .Select(f => new ModAsset { Stream = new MemoryStream(File.ReadAllBytes(f)) }).FirstOrDefault();
+                    .Select(f => new ModAsset { Stream = File.OpenRead(f) }).FirstOrDefault();
         }
     }
 }

@@ -50,7 +50,7 @@ public class galleryModule : EverestModule {
     private static string ChangeTexture(string mtexture, OuiChapterPanel self) {
         if (!self.DisplayedStats.Modes[(int)self.Area.Mode].Completed) return mtexture;
         XmlDocument doc = new();
-        doc.Load(Everest.Content.Get("Graphics/TheGallery/tart/MapSignatures").Stream);
+        using (var stream = Everest.Content.Get("Graphics/TheGallery/tart/MapSignatures").Stream) doc.Load(stream);
         foreach (XmlElement node in doc.SelectNodes("//Map")) {
             string SID = node.GetAttribute("SID");
             if (AreaData.Get(self.Area).SID != SID) continue;
@@ -62,7 +62,7 @@ public class galleryModule : EverestModule {
     private static string ChangeTopTexture(string mtexture, OuiChapterPanel self) {
         if (!self.DisplayedStats.Modes[(int)self.Area.Mode].Completed) return mtexture;
         XmlDocument doc = new();
-        doc.Load(Everest.Content.Get("Graphics/TheGallery/tart/MapSignatures").Stream);
+        using (var stream = Everest.Content.Get("Graphics/TheGallery/tart/MapSignatures").Stream) doc.Load(stream);
         foreach (XmlElement node in doc.SelectNodes("//Map")) {
             string SID = node.GetAttribute("SID");
             if (AreaData.Get(self.Area).SID != SID) continue;
