@@ -38,8 +38,6 @@ namespace gallery
 				files = dir.GetFiles("*.jpg");
 				dlFiles.DataSource = files;
 				dlFiles.DataBind();
-				files.Length.ToString();
-				Label1.Text=files.Length.ToString();
 				Label1.Text = files.Length.ToString();
 			}
 		}
